@@ -72,11 +72,19 @@ namespace PictoPocket
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+			// Lays the panel out before the last book opens, so it opens at the panel's size.
+			Form1_Resize(this, EventArgs.Empty);
 			_cs  = ComicSettings.Load();
 			BuildRecentMenu();
 
 			if(_cs.LastBookPath.Length>0)
 				OpenComicBook(_cs.LastBookPath);
+		}
+
+		[STAThread]
+		static void Main()
+		{
+			Application.Run(new Form1());
 		}
 
 		protected override void Dispose( bool disposing )
@@ -409,8 +417,8 @@ namespace PictoPocket
 		private void menuFull_Click(object sender, System.EventArgs e)
 		{
 			// Full screen removes the menu; a tap in the bottom 26 pixels of the panel restores
-			// it.
-			if(this.WindowState == FormWindowState.Maximized) {
+			// it. The missing menu marks full screen, as Mono never reports Maximized.
+			if(this.Menu == null) {
 				this.WindowState = FormWindowState.Normal;
 				this.Menu = mainMenu1;
 				Form1.SHFullScreen(this.Handle, Form1.SHFS_SHOWTASKBAR );

@@ -17,6 +17,7 @@ namespace PictoPocket
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+			SetStyle(ControlStyles.Selectable, false);
 		}
 
 		public ComicBook ActiveComicBook
