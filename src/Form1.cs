@@ -417,8 +417,8 @@ namespace PictoPocket
 		private void menuFull_Click(object sender, System.EventArgs e)
 		{
 			// Full screen removes the menu; a tap in the bottom 26 pixels of the panel restores
-			// it. The missing menu marks full screen, as Mono never reports Maximized.
-			if(this.Menu == null) {
+			// it.
+			if(this.WindowState == FormWindowState.Maximized) {
 				this.WindowState = FormWindowState.Normal;
 				this.Menu = mainMenu1;
 				Form1.SHFullScreen(this.Handle, Form1.SHFS_SHOWTASKBAR );
@@ -491,8 +491,8 @@ namespace PictoPocket
 					_cb.ChangeViewZoom(_cb.ZoomLevel);
 				} else {
 					_cb.ChangeViewFitSmart();
-					UpdateView();
 				}
+				UpdateView();
 
 				Cursor.Current = Cursors.Default;
 			}

@@ -23,6 +23,7 @@ namespace PictoPocket.Tests
 			using (Reader again = new Reader(true))
 			{
 				Assert.Equal("Picto 1/3", again.Form.Text);
+				Assert.Equal(again.Panel.Size, again.Book().OutputRectangle.Size);
 				Assert.True(again.Book().IsZoomFit);
 			}
 			File.Delete(book);
@@ -208,12 +209,12 @@ namespace PictoPocket.Tests
 			{
 				Menu menu = r.Form.Menu;
 				r.Click("menuFullScreen");
-				Assert.True(Reader.Wait(() => r.Form.Width > 1000));
+				Assert.True(Reader.Wait(() => r.Form.WindowState == FormWindowState.Maximized));
 				Assert.Null(r.Form.Menu);
 				r.Mouse("Down", 10, r.Panel.Height - 30);
 				Assert.Null(r.Form.Menu);
 				r.Mouse("Down", 10, r.Panel.Height - 10);
-				Assert.True(Reader.Wait(() => r.Form.Width < 300));
+				Assert.True(Reader.Wait(() => r.Form.WindowState == FormWindowState.Normal && r.Form.Width < 300));
 				Assert.Same(menu, r.Form.Menu);
 			}
 		}

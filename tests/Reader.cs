@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
-using PictoPocket;
 
 namespace PictoPocket.Tests
 {
