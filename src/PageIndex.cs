@@ -38,6 +38,10 @@ namespace PictoPocket
 			this.imagePages = new System.Windows.Forms.ImageList();
 			this.SuspendLayout();
 			// 
+			// imagePages
+			// 
+			this.imagePages.ColorDepth = System.Windows.Forms.ColorDepth.Depth24Bit;
+			// 
 			// listPages
 			// 
 			this.listPages.Activation = System.Windows.Forms.ItemActivation.OneClick;

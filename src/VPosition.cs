@@ -1,22 +1,19 @@
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace PictoPocket
 {
+	/// <summary>
+	/// The vertical twin of HPosition: the view's share of the page height and its place on it.
+	/// </summary>
 	public class VPosition : System.Windows.Forms.UserControl
 	{
 		// Display Fields
 		private ComicBook	_cb;
 		private Color		_forecolor = Color.White;
 
-		// Designer Fields
-		private System.ComponentModel.IContainer components = null;
-
 		public VPosition()
 		{
-			// This call is required by the Windows.Forms Designer.
-			InitializeComponent();
 			SetStyle(ControlStyles.Selectable, false);
 		}
 
@@ -43,8 +40,6 @@ namespace PictoPocket
 
 				backBrush = new SolidBrush(_forecolor);
 
-				// Bar length is the view's share of the page height, and its start the view's
-				// place on it.
 				int lineHeight = (int) ((double) this.Height * (double) ((double) _cb.ViewHeight / (double) _cb.PageHeight));
 				int lineY      = (int) ((double) this.Height * (double) ((double) _cb.ViewY / (double) _cb.PageHeight));
 
@@ -55,32 +50,5 @@ namespace PictoPocket
 
 			base.OnPaint(e);
 		}
-
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing )
-			{
-				if(components != null)
-				{
-					components.Dispose();
-				}
-			}
-			base.Dispose( disposing );
-		}
-
-		#region Windows Form Designer generated code
-		private void InitializeComponent()
-		{
-			this.SuspendLayout();
-			// 
-			// VPosition
-			// 
-			this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
-			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-			this.Name = "VPosition";
-			this.Size = new System.Drawing.Size(19, 150);
-			this.ResumeLayout(false);
-		}
-		#endregion
 	}
 }
