@@ -30,7 +30,15 @@ namespace PictoPocket
 			_imageNumber = 1;
 			_filePath = filePath;
 
-			LoadIndex();
+			try
+			{
+				LoadIndex();
+			}
+			catch
+			{
+				if (_zipFile != null) Close();
+				throw;
+			}
 		}
 
 		public string ParentFolder
@@ -66,6 +74,7 @@ namespace PictoPocket
 
 			foreach (ZipEntry zipEntry in _zipFile)
 			{
+				if (zipEntry.IsDirectory) continue;
 				// Entries are grouped by their top folder name, matched case-insensitively;
 				// anything else is ignored.
 				string[] names = zipEntry.Name.Split(new char[]{'/', '\\'});

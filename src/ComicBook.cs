@@ -290,6 +290,7 @@ namespace PictoPocket
 		public void Dispose()
 		{
 			SaveBookmark();
+			_rawImage.Dispose();
 			_cbds.Dispose();
 		}
 

@@ -35,7 +35,8 @@ namespace PictoPocket.Tests
 		}
 
 		/// <summary>
-		/// A book whose page n is widths[n-1] wide and 900 high, stored in reverse order.
+		/// A book whose page n is widths[n-1] wide and 900 high, stored in reverse order after
+		/// entries for its folders, as zip tools write them.
 		/// </summary>
 		public static string Book(string name, params int[] widths)
 		{
@@ -43,6 +44,8 @@ namespace PictoPocket.Tests
 			File.Delete(Path.Combine(Home, name + ".bmk"));
 			using (ZipOutputStream zip = new ZipOutputStream(File.Create(path)))
 			{
+				foreach (string folder in new string[] { "IMAGE/", "THMB_N/", "SMALL_N/" })
+					zip.PutNextEntry(new ZipEntry(folder));
 				Add(zip, "comicbookds_book.ini", Encoding.ASCII.GetBytes("; book\r\nthWidth=30\r\nthHeight=40\r\n"));
 				for (int page = widths.Length; page >= 1; page--)
 				{
