@@ -53,9 +53,9 @@ namespace PictoPocket
 		private System.Windows.Forms.MenuItem menuZoom100Percent;
 		private System.Windows.Forms.MenuItem menuZoomIn;
 		private System.Windows.Forms.MenuItem menuZoomOut;
-		private System.Windows.Forms.MenuItem menuOpen;
-		private System.Windows.Forms.MenuItem menuItem2;
-		private System.Windows.Forms.MenuItem menuItem3;
+		private System.Windows.Forms.MenuItem menuFile;
+		private System.Windows.Forms.MenuItem menuZoomInMore;
+		private System.Windows.Forms.MenuItem menuZoomOutMore;
 		private System.Windows.Forms.MenuItem menuExit;
 		private HPosition hsb1;
 		private VPosition vsb1;
@@ -107,10 +107,10 @@ namespace PictoPocket
 			this.menuZoomFit = new System.Windows.Forms.MenuItem();
 			this.menuZoomIn = new System.Windows.Forms.MenuItem();
 			this.menuZoomOut = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
+			this.menuZoomInMore = new System.Windows.Forms.MenuItem();
+			this.menuZoomOutMore = new System.Windows.Forms.MenuItem();
 			this.menuIndex = new System.Windows.Forms.MenuItem();
-			this.menuOpen = new System.Windows.Forms.MenuItem();
+			this.menuFile = new System.Windows.Forms.MenuItem();
 			this.menuOpenRecent = new System.Windows.Forms.MenuItem();
 			this.menuOpenOther = new System.Windows.Forms.MenuItem();
 			this.menuAbout = new System.Windows.Forms.MenuItem();
@@ -136,7 +136,7 @@ namespace PictoPocket
 			this.menuMenu.MenuItems.Add(this.menuPrev);
 			this.menuMenu.MenuItems.Add(this.menuZoom);
 			this.menuMenu.MenuItems.Add(this.menuIndex);
-			this.menuMenu.MenuItems.Add(this.menuOpen);
+			this.menuMenu.MenuItems.Add(this.menuFile);
 			this.menuMenu.MenuItems.Add(this.menuAbout);
 			this.menuMenu.Text = "Menu";
 			this.menuMenu.Popup += new System.EventHandler(this.menuMenu_Popup);
@@ -152,8 +152,8 @@ namespace PictoPocket
 			this.menuZoom.MenuItems.Add(this.menuZoomFit);
 			this.menuZoom.MenuItems.Add(this.menuZoomIn);
 			this.menuZoom.MenuItems.Add(this.menuZoomOut);
-			this.menuZoom.MenuItems.Add(this.menuItem2);
-			this.menuZoom.MenuItems.Add(this.menuItem3);
+			this.menuZoom.MenuItems.Add(this.menuZoomInMore);
+			this.menuZoom.MenuItems.Add(this.menuZoomOutMore);
 			this.menuZoom.Text = "Zoom";
 			// 
 			// menuZoom100Percent
@@ -176,27 +176,27 @@ namespace PictoPocket
 			this.menuZoomOut.Text = "Zoom Out";
 			this.menuZoomOut.Click += new System.EventHandler(this.menuZoomOut_Click);
 			// 
-			// menuItem2
+			// menuZoomInMore
 			// 
-			this.menuItem2.Text = "Zoom In More";
-			this.menuItem2.Click += new System.EventHandler(this.menuZoomInMore_Click);
+			this.menuZoomInMore.Text = "Zoom In More";
+			this.menuZoomInMore.Click += new System.EventHandler(this.menuZoomInMore_Click);
 			// 
-			// menuItem3
+			// menuZoomOutMore
 			// 
-			this.menuItem3.Text = "Zoom Out More";
-			this.menuItem3.Click += new System.EventHandler(this.menuZoomOutMore_Click);
+			this.menuZoomOutMore.Text = "Zoom Out More";
+			this.menuZoomOutMore.Click += new System.EventHandler(this.menuZoomOutMore_Click);
 			// 
 			// menuIndex
 			// 
 			this.menuIndex.Text = "Index";
 			this.menuIndex.Click += new System.EventHandler(this.menuIndex_Click);
 			// 
-			// menuOpen
+			// menuFile
 			// 
-			this.menuOpen.MenuItems.Add(this.menuOpenOther);
-			this.menuOpen.MenuItems.Add(this.menuOpenRecent);
-			this.menuOpen.MenuItems.Add(this.menuExit);
-			this.menuOpen.Text = "File";
+			this.menuFile.MenuItems.Add(this.menuOpenOther);
+			this.menuFile.MenuItems.Add(this.menuOpenRecent);
+			this.menuFile.MenuItems.Add(this.menuExit);
+			this.menuFile.Text = "File";
 			// 
 			// menuOpenRecent
 			// 

@@ -100,10 +100,10 @@ namespace PictoPocket.Tests
 				Assert.Equal(560, cb.ViewWidth);
 				r.Click("menuZoomOut");
 				Assert.Equal(1.0, cb.ZoomLevel);
-				r.Click("menuItem3");
+				r.Click("menuZoomOutMore");
 				Assert.Equal(0.5, cb.ZoomLevel);
 				for (int i = 0; i < 10; i++)
-					r.Click("menuItem2");
+					r.Click("menuZoomInMore");
 				Assert.Equal(10.0, cb.ZoomLevel);
 			}
 		}
