@@ -146,14 +146,14 @@ namespace PictoPocket
 			// An out-of-range number falls back to the first thumbnail rather than throwing.
 			if (thumbNumber < 1 || thumbNumber > _thumbs.Count) thumbNumber = 1;
 
-			return Utility.UnZipBitmap(ref _zipFile, (ZipEntry)_thumbs[thumbNumber - 1]);	
+			return Utility.UnZipBitmap(ref _zipFile, _thumbs[thumbNumber - 1]);	
 		}
 
 		public Bitmap Mini(int miniNumber)
 		{
 			if (miniNumber < 1 || miniNumber > _minis.Count) miniNumber = 1;
 
-			return Utility.UnZipBitmap(ref _zipFile, (ZipEntry)_minis[miniNumber - 1]);	
+			return Utility.UnZipBitmap(ref _zipFile, _minis[miniNumber - 1]);	
 		}
 
 		public Bitmap CurrentImage
@@ -162,7 +162,7 @@ namespace PictoPocket
 			{
 				if (_imageNumber < 1 || _imageNumber > _images.Count) _imageNumber = 1;
 
-				return Utility.UnZipBitmap(ref _zipFile, (ZipEntry)_images[_imageNumber - 1]);	
+				return Utility.UnZipBitmap(ref _zipFile, _images[_imageNumber - 1]);	
 			}
 		}
 
@@ -184,7 +184,7 @@ namespace PictoPocket
 				// Moving before page one wraps to the last page.
 				if (--_imageNumber < 1) _imageNumber = _images.Count;
 
-				return Utility.UnZipBitmap(ref _zipFile, (ZipEntry)_images[_imageNumber - 1]);	
+				return Utility.UnZipBitmap(ref _zipFile, _images[_imageNumber - 1]);	
 			}
 		}
 
@@ -193,7 +193,7 @@ namespace PictoPocket
 			// An out-of-range number leaves the current page unchanged and returns it.
 			if (imageNumber >= 1 && imageNumber <= _images.Count) _imageNumber = imageNumber;
 			
-			return Utility.UnZipBitmap(ref _zipFile, (ZipEntry)_images[_imageNumber - 1]);	
+			return Utility.UnZipBitmap(ref _zipFile, _images[_imageNumber - 1]);	
 		}
 
 		public int TotalImages

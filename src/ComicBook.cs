@@ -22,7 +22,6 @@ namespace PictoPocket
 
 		public ComicBook(string filename,int outputWidth,int outputHeight)
 		{
-			FileInfo fi =new FileInfo(filename);
 			_cbds = new CBDSFile(filename);
 
 			_viewRect = new Rectangle(0,0,outputWidth,outputHeight);
@@ -118,7 +117,7 @@ namespace PictoPocket
 			// This is the page-space width whose output-aspect height equals the page height.
 			// Example: page 800x1200 and output 240x320 give 240*3.75 = 900, so zoom is 800/900,
 			// about 0.89.
-			double newWidth = Convert.ToDouble(OutputWidth * ((double)PageHeight/(double)OutputHeight));
+			double newWidth = OutputWidth * ((double)PageHeight/(double)OutputHeight);
 			ChangeViewZoom(PageWidth/newWidth);
 		}
 

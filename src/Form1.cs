@@ -519,10 +519,8 @@ namespace PictoPocket
 		{
 			if(_lastX != -1 && _lastY != -1 && _cb!=null) {
 				// only keep track of movement between mouse_down and mouse_up
-				int changeX = 0;
-				int changeY = 0;
-				changeX = _lastX - e.X;
-				changeY = _lastY - e.Y;
+				int changeX = _lastX - e.X;
+				int changeY = _lastY - e.Y;
 
 				// Moves under 4 pixels are ignored to avoid jitter. The view moves opposite to the
 				// finger so the page follows it.

@@ -45,9 +45,9 @@ namespace PictoPocket
 
 				// Bar length is the view's share of the page: a 200 pixel view of an 800 pixel
 				// page on a 150 pixel control gives 37 pixels.
-				int lineWidth = (int) ((double) this.Width * (double) ((double) _cb.ViewWidth / (double) _cb.PageWidth));
+				int lineWidth = (int) ((double) this.Width * ((double) _cb.ViewWidth / (double) _cb.PageWidth));
 				// Bar start scales the same way: ViewX 400 of 800 gives x = 75.
-				int lineX     = (int) ((double) this.Width * (double) ((double) _cb.ViewX / (double) _cb.PageWidth));
+				int lineX     = (int) ((double) this.Width * ((double) _cb.ViewX / (double) _cb.PageWidth));
 
 				// A one pixel high line drawn at y = 1 over the black background.
 				e.Graphics.FillRectangle(backBrush, new Rectangle(lineX, 1, lineWidth, 1));

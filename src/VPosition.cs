@@ -40,8 +40,8 @@ namespace PictoPocket
 
 				backBrush = new SolidBrush(_forecolor);
 
-				int lineHeight = (int) ((double) this.Height * (double) ((double) _cb.ViewHeight / (double) _cb.PageHeight));
-				int lineY      = (int) ((double) this.Height * (double) ((double) _cb.ViewY / (double) _cb.PageHeight));
+				int lineHeight = (int) ((double) this.Height * ((double) _cb.ViewHeight / (double) _cb.PageHeight));
+				int lineY      = (int) ((double) this.Height * ((double) _cb.ViewY / (double) _cb.PageHeight));
 
 				// A one pixel wide line drawn at x = 1 over the black background.
 				e.Graphics.FillRectangle(backBrush, new Rectangle(1, lineY, 1, lineHeight));
