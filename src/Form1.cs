@@ -279,8 +279,8 @@ namespace PictoPocket
 			int xchange = _cb.ViewX;
 			int ychange = _cb.ViewY;
 
-			//Key value 48 - smart fit
-			if(e.KeyValue == 48) {
+			//0 - smart fit
+			if(e.KeyCode == Keys.D0) {
 				if(_cb.IsZoomFit) {
 					xchange = _zoomCustomViewXSave;
 					ychange = _zoomCustomViewYSave;
